@@ -26,9 +26,6 @@ public class MonkEnemyC : EnemyC
 
 	private void Recharge()
 	{
-		// It subtracts twice, so the cooldown runs out in half of spawnDelay.
-		this.spawnWait = Mathf.Max(0, this.spawnWait - Time.fixedDeltaTime);
-
 		this.spawnWait = Mathf.Max(0, this.spawnWait - Time.fixedDeltaTime);
 
 		if(this.spawnWait <= 0)

@@ -23,6 +23,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void RunFrame(Action physics)
 		{
+			// The host's first load, asked for before any frame.
 			SceneManager.Apply();
 
 			var components = Object.FindObjectsOfType<Component>().ToList();

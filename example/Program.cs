@@ -131,7 +131,12 @@ public static class Program
 
 		foreach(var enemy in new[] { Level.Soldier, Level.Monk })
 		{
-			enemy.SendMessage(enemy.GetComponent<Animator>().GetBool("Turn Phase") ? "TurnbackCompleted" : "TurnCompleted");
+			// A turn's clips end with these events, one after the other.
+			if(enemy.GetComponent<Animator>().GetBool("Turn Phase"))
+			{
+				enemy.SendMessage("TurnbackCompleted");
+				enemy.SendMessage("TurnCompleted");
+			}
 		}
 	}
 

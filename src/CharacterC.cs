@@ -241,12 +241,11 @@ public class CharacterC : MonoBehaviour
 
 	private void TryEnterGround(Collider2D collider)
 	{
-		// Any non-ground contact clears grounded, so touching an enemy or an exit also stops
-		// jumping.
-		this.grounded = collider.tag == CharacterC.GROUND;
-
-		if(this.grounded)
+		// Only ground contact sets grounded; touching an enemy or an exit leaves it as it is.
+		if(collider.tag == CharacterC.GROUND)
 		{
+			this.grounded = true;
+
 			// Landing resets both cooldowns, so a dash or jump can be used again right away.
 			this.dashWait = 0;
 			this.jumpWait = 0;
@@ -255,8 +254,8 @@ public class CharacterC : MonoBehaviour
 
 	private void TryExitGround(Collider2D collider)
 	{
-		// Leaving any collider that is not tagged Ground marks the player grounded.
-		this.grounded = collider.tag != CharacterC.GROUND;
+		// Only leaving ground clears grounded; leaving anything else leaves it as it is.
+		this.grounded = this.grounded && collider.tag != CharacterC.GROUND;
 	}
 
 	private void TryKill(Collider2D collider)

@@ -52,6 +52,8 @@ public class EnemyC : MonoBehaviour
 		this.renderer = this.GetComponent<SpriteRenderer>();
 
 		this.OnTurningPoint += this.TurnAround;
+
+		this.SetAction(this.IdleWalk);
 	}
 
 	private void Start()

@@ -65,10 +65,12 @@ public class GameTests
 
 		Program.Play("touch king");
 		Program.Play("30 jump");
-		Program.Play("touch ground");
+		Assert.Equal(3, audio.Plays);
+
 		Program.Play("leave ground");
+		Program.Play("leave king");
 		Program.Play("30 jump");
-		Assert.Equal(2, audio.Plays);
+		Assert.Equal(3, audio.Plays);
 	}
 
 	[Fact]

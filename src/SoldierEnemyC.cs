@@ -54,8 +54,6 @@ public class SoldierEnemyC : EnemyC
 	{
 		if(collider.tag == "Fish" && this.dashWait <= 0)
 		{
-			var position = this.target.position;
-
 			// Only the side of the target counts, and the dash is horizontal plus the lift, never
 			// aimed at height.
 			var x = target.position.x < this.transform.position.x ? Vector2.left : Vector2.right;

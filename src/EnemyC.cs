@@ -91,7 +91,7 @@ public class EnemyC : MonoBehaviour
 		{
 			this.OnTurningPoint?.Invoke();
 
-			this.walkDirection = Vector2.left;
+			this.walkDirection = WalkDirectionLeft;
 
 			this.triggerTransform.localPosition = this.triggerPosition;
 

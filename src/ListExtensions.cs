@@ -14,8 +14,8 @@ public static class ListExtensions
 			return default(T);
 		}
 
-		int param = UnityEngine.Random.Range(0, data.Count);
+		var index = UnityEngine.Random.Range(0, data.Count);
 
-		return data[param];
+		return data[index];
 	}
 }

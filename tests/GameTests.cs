@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of the game, through the example's level and script lines and the stand-in's loop.
+/// Each part of the game, through the example's level and script lines and the stand-in's loop.
 /// </summary>
 public class GameTests
 {
